@@ -1,0 +1,21 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Ink;
+using System.Windows.Media.Animation;
+using System.Windows.Browser;
+
+namespace SharePointSilverlightHosting.DisplayInitParams
+{
+    public partial class MainPage : UserControl
+    {
+        /// <summary>
+        /// Nothing in the shown code reads or sets this.
+        /// </summary>
+        public string HtmlBridgeCtl { get; set; }
+    public MainPage()
+    {
+        InitializeComponent();
+    }
+
+    }
+}
