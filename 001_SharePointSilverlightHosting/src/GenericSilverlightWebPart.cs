@@ -9,9 +9,7 @@ using System.Xml;
 using System.Xml.Serialization;
 
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.WebControls;
 using Microsoft.SharePoint.WebPartPages;
-using Microsoft.SharePoint.Utilities;
 
 
 namespace SharePointSilverlightHosting {

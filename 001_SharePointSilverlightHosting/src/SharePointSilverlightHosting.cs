@@ -10,7 +10,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.IO;
 using Microsoft.SharePoint;
-using Microsoft.SharePoint.Administration;
 using System.Globalization;
 using System.Web;
 
