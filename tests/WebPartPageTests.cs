@@ -111,6 +111,21 @@ namespace SharePointSilverlightHosting.Tests {
         }
 
         [Fact]
+        public void DialogButtonsCallTheirScriptsWithTheTargetBoxTitleAndPages() {
+            string edit = Get("Default.aspx?edit=1");
+            string[] scripts = WebResources(edit).Select(Get).ToArray();
+            Assert.Contains("name=\"slpart_editorPart1$ctl00\"", edit);
+            string popup = Regex.Match(edit, "open_modal_getsomething_passid \\(\"slpart_editorPart1\\$ctl00\",\"Path to Silverlight Application\",\"([^\"]*)\" \\)").Groups[1].Value;
+            Assert.Contains(scripts, script => script.Contains("function open_modal_getsomething_passid(targetId, title, popupUrl)"));
+            Assert.Contains("target().value = document.getElementById('value').value;", Get(WebUtility.HtmlDecode(popup)));
+
+            Assert.Contains("name=\"slpart_editorPart1$ctl02\"", edit);
+            string editor = Regex.Match(edit, "open_modal_sl_editor_initparams \\(\"slpart_editorPart1\\$ctl02\",\"Initialization Parameters\",\"([^\"]*)\",\"_layouts/SharePointSilverlightHosting.DisplayInitParams.xap\" \\)").Groups[1].Value;
+            Assert.Contains(scripts, script => script.Contains("function open_modal_sl_editor_initparams(targetId, title, editorPageUrl, xapUrl)"));
+            Assert.Contains("'ctlbridge=' + bridge.id", Get(WebUtility.HtmlDecode(editor)));
+        }
+
+        [Fact]
         public void HelpPageAndEveryWebResourceOfTheEditPageAnswer() {
             string edit = Get("Default.aspx?edit=1");
             Assert.Contains("Maximum number of frames", Get("_layouts/SharePointSilverlightHosting.WebPart.Manual.htm"));
