@@ -63,11 +63,8 @@ namespace System.Windows {
                 FrameworkElement element = (FrameworkElement)Activator.CreateInstance(type);
                 foreach (XmlAttribute attribute in node.Attributes) {
                     EventInfo handler = type.GetEvent(attribute.Name);
-                    PropertyInfo property = type.GetProperty(attribute.Name);
                     if (handler != null)
                         handler.AddEventHandler(element, Delegate.CreateDelegate(handler.EventHandlerType, component, attribute.Value));
-                    else if (property != null && property.PropertyType == typeof(string))
-                        property.SetValue(element, attribute.Value);
                 }
                 root.names[node.GetAttribute("Name", XamlNamespace)] = element;
             }
