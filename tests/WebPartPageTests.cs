@@ -71,13 +71,13 @@ namespace SharePointSilverlightHosting.Tests {
 
         [Fact]
         public void PartRendersThePlugInForItsPropertiesAndIncludesSilverlightJsOnce() {
-            Apply(new Dictionary<string, string> { { "ctl00", "/xap/app.xap" }, { "ctl02", "a=1,b=2" }, { "_width", "400" }, { "_height", "200" }, { "_bckcolor", "#ff00ff" } });
+            Apply(new Dictionary<string, string> { { "ctl00", "/xap/app.xap" }, { "ctl02", "a=1,b=O'Brien" }, { "_width", "400" }, { "_height", "200" }, { "_bckcolor", "#ff00ff" } });
             string page = Get("Default.aspx");
 
             Assert.Contains("<div id=\"slpart_parent\"></div>", page);
             Assert.Contains("Silverlight.createObject('/xap/app.xap', document.getElementById('slpart_parent'), 'slpart_plugin',", page);
             Assert.Contains("{ width: '400', height: '200', background: '#ff00ff', isWindowless: 'false' }", page);
-            Assert.Contains("{ }, 'a=1,b=2', null);", page);
+            Assert.Contains("{ }, 'a=1,b=O\\u0027Brien', null);", page);
             Assert.Single(WebResources(page), url => Get(url).Contains("Silverlight.createObject = function"));
         }
 
@@ -99,9 +99,11 @@ namespace SharePointSilverlightHosting.Tests {
             string edit = Get("Default.aspx?edit=1");
             Assert.Equal(new[] { "#00ff00", "30", "4.0.50401.0" }, new[] { "_bckcolor", "_maxframerate", "_pluginversion" }.Select(box => Box(edit, box)));
 
-            string refused = Apply(new Dictionary<string, string> { { "_bckcolor", "#0000ff" }, { "_maxframerate", "abc" } });
-            Assert.Contains("Should be a positive integer value", refused);
-            Assert.Equal(new[] { "#00ff00", "30" }, new[] { "_bckcolor", "_maxframerate" }.Select(box => Box(Get("Default.aspx?edit=1"), box)));
+            foreach (string frameRate in new[] { "abc", "" }) {
+                string refused = Apply(new Dictionary<string, string> { { "_bckcolor", "#0000ff" }, { "_maxframerate", frameRate } });
+                Assert.Contains("Should be a positive integer value", refused);
+                Assert.Equal(new[] { "#00ff00", "30" }, new[] { "_bckcolor", "_maxframerate" }.Select(box => Box(Get("Default.aspx?edit=1"), box)));
+            }
         }
 
         [Fact]

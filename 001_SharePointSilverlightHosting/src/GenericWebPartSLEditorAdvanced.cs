@@ -66,8 +66,8 @@ namespace SharePointSilverlightHosting {
             GenericSilverlightWebPart webpart = (GenericSilverlightWebPart)WebPartToEdit;
             WebPartProperties webpartprops = webpart.AllProperties;
             webpartprops.PlugInBackground = _txtBackGroundColor.Text;
-            // int.Parse throws on empty or non-numeric text. Only the range validator attached to
-            // this box stands in front of it, so that validator has to stay in place.
+            // int.Parse throws on empty or non-numeric text. Only the validators attached to this
+            // box stand in front of it, so they have to stay in place.
             webpartprops.MaxFrameRate = int.Parse(_txtMaxFrameRate.Text);
             webpartprops.RuntimeVersion = _txtPluginVersion.Text;
             return true;
@@ -141,7 +141,7 @@ namespace SharePointSilverlightHosting {
         } // CreateChildControls
 
         /// <summary>
-        /// Adds validation for the given box. Only the frame-rate box gets a validator, and the
+        /// Adds validation for the given box. Only the frame-rate box gets validators, and the
         /// other boxes are left unchecked.
         /// </summary>
         private void AttachValidators(Control c) {
@@ -154,12 +154,18 @@ namespace SharePointSilverlightHosting {
 
                 validator.ControlToValidate = c.ID;
                 // Allows whole numbers from 0 to 999 inclusive. An empty box is not flagged by a
-                // RangeValidator, so "" can still reach int.Parse.
+                // RangeValidator, so the required field validator below keeps "" from int.Parse.
                 validator.MinimumValue = "0";
                 validator.MaximumValue = "999";
                 validator.Type = ValidationDataType.Integer;
                 validator.ErrorMessage = "Should be a positive integer value";
                 validator.EnableClientScript = true;
+
+                RequiredFieldValidator required = new RequiredFieldValidator();
+                this.Controls.Add(required);
+                required.ControlToValidate = c.ID;
+                required.ErrorMessage = validator.ErrorMessage;
+                required.EnableClientScript = true;
             }
         }
 

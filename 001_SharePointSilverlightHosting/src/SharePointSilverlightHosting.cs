@@ -303,12 +303,13 @@ namespace SharePointSilverlightHosting
             string html;
             StreamReader headerStreamReader = new StreamReader(staticjsStream, true);
             html = headerStreamReader.ReadToEnd();
+            headerStreamReader.Close();
             string emptyTemplate = html;
-            html = string.Format(emptyTemplate, _Source,
+            html = string.Format(emptyTemplate, HttpUtility.JavaScriptStringEncode(_Source),
                                                     ParentElementId,
                                                     PluginId,
-                                                    InitParameters,
-                                                    Width, Height, PlugInBackground,"false");
+                                                    HttpUtility.JavaScriptStringEncode(InitParameters),
+                                                    HttpUtility.JavaScriptStringEncode(Width), HttpUtility.JavaScriptStringEncode(Height), HttpUtility.JavaScriptStringEncode(PlugInBackground),"false");
             Trace.WriteLine("GenerateHtml:" + html);
             return html;
         }
@@ -330,7 +331,7 @@ namespace SharePointSilverlightHosting
 
             htmlSB.Append("Silverlight.createObject(");
 
-            htmlSB.Append(String.Format("'{0}' ,", _Source));
+            htmlSB.Append(String.Format("'{0}' ,", HttpUtility.JavaScriptStringEncode(_Source)));
             htmlSB.Append(String.Format("'{0}' ,", webPartID));
             htmlSB.Append(String.Format("'{0}' ,", pluginid));
 
@@ -341,32 +342,32 @@ namespace SharePointSilverlightHosting
             if (String.IsNullOrEmpty(_width)) width = "100%";
             if (String.IsNullOrEmpty(_height)) height = "100%";
 
-            htmlSB.Append(String.Format("width: {0}, height: {1}", width, height));
+            htmlSB.Append(String.Format("width: '{0}', height: '{1}'", HttpUtility.JavaScriptStringEncode(width), HttpUtility.JavaScriptStringEncode(height)));
 
             if (!String.IsNullOrEmpty(_PluginBackground))
             {
-                htmlSB.Append(String.Format(" , background: {0} ", _PluginBackground));
+                htmlSB.Append(String.Format(" , background: '{0}' ", HttpUtility.JavaScriptStringEncode(_PluginBackground)));
             }
 
 
             htmlSB.Append(String.Format(" , framerate: {0} ", _maxframerate.ToString(CultureInfo.CurrentCulture)));
-            htmlSB.Append(String.Format(" , isWindowless: {0} ", _windowless.ToString()));
-            htmlSB.Append(String.Format(" , enableHtmlAccess: {0} ", _enablehtmlaccess.ToString()));
+            htmlSB.Append(String.Format(" , isWindowless: '{0}' ", _windowless.ToString()));
+            htmlSB.Append(String.Format(" , enableHtmlAccess: '{0}' ", _enablehtmlaccess.ToString()));
             htmlSB.Append(String.Format(" , inplaceInstallPrompt: {0} ","true"));
-            htmlSB.Append(String.Format(" , minRuntimeVersion: {0} ", _runtimeVersion.ToString()));
-            htmlSB.Append(String.Format(" , alt: {0} ", _altHtml));
+            htmlSB.Append(String.Format(" , minRuntimeVersion: '{0}' ", HttpUtility.JavaScriptStringEncode(_runtimeVersion.ToString())));
+            htmlSB.Append(String.Format(" , alt: '{0}' ", HttpUtility.JavaScriptStringEncode(_altHtml)));
 
             htmlSB.Append("} , ");
 
             htmlSB.Append("{");
 
-            htmlSB.Append(String.Format(" onLoad: {0} ", _onpluginloaded));
+            htmlSB.Append(String.Format(" onLoad: {0} ", String.IsNullOrEmpty(_onpluginloaded) ? "null" : _onpluginloaded));
             htmlSB.Append(" , ");
-            htmlSB.Append(String.Format(" onError: {0} ", _onpluginError));
+            htmlSB.Append(String.Format(" onError: {0} ", String.IsNullOrEmpty(_onpluginError) ? "null" : _onpluginError));
 
             htmlSB.Append("} , ");
 
-            htmlSB.Append("'INITPARAMS' , ");
+            htmlSB.Append(String.Format("'{0}' , ", HttpUtility.JavaScriptStringEncode(_params)));
             htmlSB.Append("'CONTEXT'");
             htmlSB.Append(");");
             htmlSB.Append("</SCRIPT>");
