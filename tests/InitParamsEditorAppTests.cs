@@ -39,6 +39,9 @@ namespace SharePointSilverlightHosting.Tests {
             Assert.Equal(new[] { "a", "b", "c" }, Rows().Select(p => p.Name));
             Assert.Equal("\"x,y\"", Rows()[1].Value);
             Assert.Equal("a=1,b=\"x,y\",c=3", ((TextBlock)page.FindName("txtInitParams")).Text);
+
+            Start("a=1,a=2");
+            Assert.Equal("a=2", ((TextBlock)page.FindName("txtInitParams")).Text);
         }
 
         [Fact]
@@ -61,6 +64,12 @@ namespace SharePointSilverlightHosting.Tests {
             text.Text = "";
             Click("btnUpdateCsv");
             Assert.Equal("z=1,c=3,New param 2=9", text.Text);
+
+            Click("btnAdd");
+            ((DataGrid)page.FindName("ParamsDisplay")).SelectedItem = Rows()[0];
+            Click("btnDelete");
+            Click("btnAdd");
+            Assert.Equal("c=3,New param 2=9,New param 3=[enter value],New param 4=[enter value]", field.GetAttribute("value"));
         }
 
         [Fact]
@@ -69,7 +78,9 @@ namespace SharePointSilverlightHosting.Tests {
             StringWriter reported = new StringWriter();
             Console.SetError(reported);
             try {
-                Start("a=1,a=2");
+                Start("a=1");
+                ((DataGrid)page.FindName("ParamsDisplay")).SelectedItem = "not a row";
+                Click("btnDelete");
                 Assert.Contains("Eval: throw new Error(\"Unhandled Error in Silverlight Application", reported.ToString());
 
                 HtmlPage.IsEnabled = false;

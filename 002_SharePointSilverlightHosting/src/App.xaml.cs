@@ -101,7 +101,7 @@ namespace SharePointSilverlightHosting
             {
                 System.Windows.Browser.HtmlDocument doc = System.Windows.Browser.HtmlPage.Document;
 
-                System.Windows.Browser.HtmlElement t = doc.GetElementById(HtmlBridgeCtl);
+                System.Windows.Browser.HtmlElement t = HtmlBridgeCtl == null ? null : doc.GetElementById(HtmlBridgeCtl);
                 if (t != null)
                 {
                     return t.GetAttribute("value");
@@ -127,7 +127,7 @@ namespace SharePointSilverlightHosting
             {
                 System.Windows.Browser.HtmlDocument doc = System.Windows.Browser.HtmlPage.Document;
 
-                System.Windows.Browser.HtmlElement t = doc.GetElementById(HtmlBridgeCtl);
+                System.Windows.Browser.HtmlElement t = HtmlBridgeCtl == null ? null : doc.GetElementById(HtmlBridgeCtl);
                 if (t != null)
                 {
                     t.SetAttribute("value", initparms);
@@ -188,9 +188,8 @@ namespace SharePointSilverlightHosting
                     {
                         string name = var.Substring(0, i);
                         string val = var.Substring(i + 1, var.Length - i - 1);
-                        // A repeated name makes Add throw ArgumentException, and Parse does not
-                        // catch it.
-                        paramlist.Add(name, val);
+                        // A repeated name keeps its last value.
+                        paramlist[name] = val;
 
                     }
 

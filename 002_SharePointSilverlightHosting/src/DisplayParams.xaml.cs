@@ -90,9 +90,10 @@ namespace SharePointSilverlightHosting
 
         private void btnAdd_Click(object sender, RoutedEventArgs e)
         {
-            // The default name uses the current count, so after a delete it can repeat an existing
-            // name. The CSV would then have a duplicate, and parsing it again would throw.
-            InitParam param = new InitParam("New param " + _paramlist.Count.ToString(),"[enter value]",true);
+            // The default name starts from the current count and skips names already in the list.
+            int number = _paramlist.Count;
+            while (_paramlist.Any(p => p.Name == "New param " + number.ToString())) number++;
+            InitParam param = new InitParam("New param " + number.ToString(),"[enter value]",true);
             _paramlist.Add(param);
 
             //hook up partprop change for new item

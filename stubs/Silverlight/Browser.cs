@@ -33,9 +33,12 @@ namespace System.Windows.Browser {
             return elements[id] = new HtmlElement();
         }
 
+        /// <summary>A null id throws, as the runtime does.</summary>
         public HtmlElement GetElementById(string id) {
             HtmlElement element;
-            return id != null && elements.TryGetValue(id, out element) ? element : null;
+            if (id == null)
+                throw new ArgumentNullException("id");
+            return elements.TryGetValue(id, out element) ? element : null;
         }
     }
 
