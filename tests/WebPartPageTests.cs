@@ -36,7 +36,7 @@ namespace SharePointSilverlightHosting.Tests {
             string root = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "SharePointSilverlightHosting.slnx")))
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
-            ProcessStartInfo start = new ProcessStartInfo("bash", root + "/001_SharePointSilverlightHosting/example/run.sh " + argument) { UseShellExecute = false };
+            ProcessStartInfo start = new ProcessStartInfo("bash", root + "/SharePointSilverlightHosting/example/run.sh " + argument) { UseShellExecute = false };
             start.EnvironmentVariables["PORT"] = "18080";
             start.EnvironmentVariables["SITE"] = Folder;
             Process.Start(start).WaitForExit();
