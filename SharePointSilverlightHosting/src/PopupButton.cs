@@ -14,11 +14,11 @@ namespace SharePointSilverlightHosting {
             set { _text = value; }
         }
 
-        private Control _ShadowControlid;
+        private Control _TargetControl;
         public Control TargetControl
         {
-            get { return _ShadowControlid; }
-            set { _ShadowControlid = value; }
+            get { return _TargetControl; }
+            set { _TargetControl = value; }
         }
 
         private string _DialogTitle;

@@ -301,9 +301,9 @@ namespace SharePointSilverlightHosting
             // Reset the stream so we can re-read it
             staticjsStream.Seek(0, SeekOrigin.Begin);
             string html;
-            StreamReader headerStreamReader = new StreamReader(staticjsStream, true);
-            html = headerStreamReader.ReadToEnd();
-            headerStreamReader.Close();
+            StreamReader templateReader = new StreamReader(staticjsStream, true);
+            html = templateReader.ReadToEnd();
+            templateReader.Close();
             string emptyTemplate = html;
             html = string.Format(emptyTemplate, HttpUtility.JavaScriptStringEncode(_Source),
                                                     ParentElementId,
@@ -586,16 +586,16 @@ namespace SharePointSilverlightHosting
             }
         }
 
-        private Control _ShadowControlid;
+        private Control _TargetControl;
         public Control TargetControl
         {
             get
             {
-                return _ShadowControlid;
+                return _TargetControl;
             }
             set
             {
-                _ShadowControlid = value;
+                _TargetControl = value;
             }
         }
 
@@ -634,12 +634,12 @@ namespace SharePointSilverlightHosting
             //Set XapUrl to default
             XapUrl = "_layouts/SharePointSilverlightHosting.DisplayInitParams.xap";
             if (null == TargetControl) throw new ArgumentNullException("Target Control cannot be empty");
-            string url1 = Page.ClientScript.GetWebResourceUrl(this.GetType(), "SharePointSilverlightHosting.Resources.InitParamsSLEditor.html");
+            string editorPageUrl = Page.ClientScript.GetWebResourceUrl(this.GetType(), "SharePointSilverlightHosting.Resources.InitParamsSLEditor.html");
 
             string onclick = "'open_modal_sl_editor_initparams (\"" 
                                                             + TargetControl.UniqueID + "\",\"" 
                                                             + DialogTitle + "\",\""
-                                                            + url1 + "\",\""
+                                                            + editorPageUrl + "\",\""
                                                             + XapUrl+ "\" )'";
             string button = string.Format("<input type=\"button\" value=\"{0}\" onclick={1}/>", Text, onclick);
             writer.Write(button);
