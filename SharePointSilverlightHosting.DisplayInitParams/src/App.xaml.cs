@@ -54,7 +54,7 @@ namespace SharePointSilverlightHosting
 
             // The handler is hooked only after Params is set, so the initial build of the display
             // never writes back to the page.
-            IInitParamsUI iparamui = (IInitParamsUI)mainpage;       //cast to the interface type
+            IInitParamsUI iparamui = mainpage;
             //need to hook an event handler so we can intercept the InitParams changes
 
             iparamui.CsvInitParamsChanged += new NotifyInitParamsUIChangEventHandler(CsvParamsChangeHandler);
@@ -168,9 +168,7 @@ namespace SharePointSilverlightHosting
 
             Dictionary<string, string> paramlist = new Dictionary<string, string>();
 
-            string pattern = RegexPattern;
-
-            Regex re = new Regex(pattern, RegexOptions.Compiled);
+            Regex re = new Regex(RegexPattern, RegexOptions.Compiled);
             Match ma = re.Match(csvparams);
 
             // Empty matches between items are skipped by the length check, so ",," produces no

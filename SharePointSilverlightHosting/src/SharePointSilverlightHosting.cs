@@ -304,8 +304,7 @@ namespace SharePointSilverlightHosting
             StreamReader templateReader = new StreamReader(staticjsStream, true);
             html = templateReader.ReadToEnd();
             templateReader.Close();
-            string emptyTemplate = html;
-            html = string.Format(emptyTemplate, HttpUtility.JavaScriptStringEncode(_Source),
+            html = string.Format(html, HttpUtility.JavaScriptStringEncode(_Source),
                                                     ParentElementId,
                                                     PluginId,
                                                     HttpUtility.JavaScriptStringEncode(InitParameters),
@@ -354,7 +353,7 @@ namespace SharePointSilverlightHosting
             htmlSB.Append(String.Format(" , isWindowless: '{0}' ", _windowless.ToString()));
             htmlSB.Append(String.Format(" , enableHtmlAccess: '{0}' ", _enablehtmlaccess.ToString()));
             htmlSB.Append(String.Format(" , inplaceInstallPrompt: {0} ","true"));
-            htmlSB.Append(String.Format(" , minRuntimeVersion: '{0}' ", HttpUtility.JavaScriptStringEncode(_runtimeVersion.ToString())));
+            htmlSB.Append(String.Format(" , minRuntimeVersion: '{0}' ", HttpUtility.JavaScriptStringEncode(_runtimeVersion)));
             htmlSB.Append(String.Format(" , alt: '{0}' ", HttpUtility.JavaScriptStringEncode(_altHtml)));
 
             htmlSB.Append("} , ");
