@@ -7,7 +7,7 @@ namespace SharePointSilverlightHosting.DisplayInitParams
     public partial class MainPage : UserControl
     {
         /// <summary>
-        /// Nothing in the shown code reads or sets this.
+        /// Nothing in the application reads or sets this.
         /// </summary>
         public string HtmlBridgeCtl { get; set; }
     public MainPage()
